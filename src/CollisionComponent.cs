@@ -1,0 +1,15 @@
+using Unity.Entities;
+
+public struct ProjectileSize : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+{
+    public float Size;
+}
+
+/// <summary>
+/// Values are single bits, so layers can be combined as a mask.
+/// </summary>
+public enum CollisionLayer
+{
+    Default = 1,
+    Enemy = 64
+}

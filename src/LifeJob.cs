@@ -1,0 +1,16 @@
+using Unity.Burst;
+using Unity.Entities;
+using Unity.Jobs;
+
+[BurstCompile]
+[WithAll(typeof(LifeTime))]
+[WithPresent(typeof(IsDestroy))]
+public partial struct LifeJob : IJobEntity
+{
+    /// <summary>
+    /// Frame delta time, subtracted from lifetimes.
+    /// </summary>
+    public float delta;
+    public Entity playerEntity;
+    public EntityCommandBuffer.ParallelWriter eCB;
+}
