@@ -1,11 +1,13 @@
 using Unity.Burst;
 using Unity.Collections;
 using Unity.Entities;
+using Unity.Jobs;
 using Unity.Mathematics;
 using Unity.Physics;
 using Unity.Transforms;
 
 [BurstCompile]
+[UpdateInGroup(typeof(LateSimulationSystemGroup))]
 public partial struct BulletCollisionSystem : ISystem
 {
     /// <summary>

@@ -13,3 +13,7 @@ public enum CollisionLayer
     Default = 1,
     Enemy = 64
 }
+
+public struct IsDestroying : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+{
+}

@@ -21,3 +21,8 @@ public class EnemyAuth : MonoBehaviour
         }
     }
 }
+
+[BurstCompile]
+public struct EnemyTag : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+{
+}

@@ -1,9 +1,11 @@
 using Unity.Burst;
 using Unity.Entities;
+using Unity.Jobs;
 using Unity.Transforms;
 
 [UpdateInGroup(typeof(SimulationSystemGroup))]
 [UpdateBefore(typeof(Unity.Transforms.TransformSystemGroup))]
+[UpdateBefore(typeof(BulletCollisionSystem))]
 [BurstCompile]
 public partial struct FireBulletSystem : ISystem
 {

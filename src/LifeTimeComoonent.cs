@@ -15,3 +15,8 @@ public struct ProjectilelifeTime : global::Unity.Entities.IComponentData, global
 {
     public float Value;
 }
+
+[BurstCompile]
+public struct IsDestroy : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter, global::Unity.Entities.IEnableableComponent
+{
+}

@@ -19,3 +19,13 @@ public struct PlayerMoveInput : global::Unity.Entities.IComponentData, global::U
 {
     public float2 Value;
 }
+
+[BurstCompile]
+public struct PlayerTag : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+{
+}
+
+[BurstCompile]
+public struct FireProjectileTag : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+{
+}

@@ -10,3 +10,8 @@ public struct ProjectilePrefab : global::Unity.Entities.IComponentData, global::
 {
     public Entity Value;
 }
+
+[BurstCompile]
+public struct ProjectileTag : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+{
+}

@@ -17,3 +17,17 @@ public struct Spawner : global::Unity.Entities.IComponentData, global::Unity.Ent
 
     public float spawnTime;
 }
+
+[BurstCompile]
+public struct SpawnInstance : global::Unity.Entities.IBufferElementData
+{
+    public global::Unity.Mathematics.float2 pos;
+
+    public global::Unity.Entities.Entity instance;
+
+    public global::Unity.Mathematics.float2 dir;
+
+    public float life;
+
+    public float size;
+}
