@@ -13,4 +13,13 @@ public partial struct LifeJob : IJobEntity
     public float delta;
     public Entity playerEntity;
     public EntityCommandBuffer.ParallelWriter eCB;
+
+    void Execute(ref LifeTime lifeTime, EnabledRefRW<IsDestroy> isDestroy)
+    {
+        lifeTime.Value -= delta;
+        if (lifeTime.Value <= 0)
+        {
+            isDestroy.ValueRW = true;
+        }
+    }
 }

@@ -12,4 +12,12 @@ using Unity.Transforms;
 [UpdateBefore(typeof(BulletCollisionSystem))]
 public partial struct ProjectileMoveSystem : ISystem
 {
+    [BurstCompile]
+    public void OnUpdate(ref SystemState state)
+    {
+        foreach (var (transform, speed) in SystemAPI.Query<RefRW<LocalTransform>, ProjectileMoveSpeed>().WithAll<ProjectileTag>())
+        {
+            transform.ValueRW.Position += speed.Value * SystemAPI.Time.DeltaTime * transform.ValueRO.Right();
+        }
+    }
 }
