@@ -53,7 +53,7 @@ public struct RefRW<T> where T : struct
 public struct EnabledRefRW<T>
 {
     internal Slot slot;
-    public bool ValueRW { get => slot.Enabled; set => slot.Enabled = value; }
+    public bool ValueRW { set => slot.Enabled = value; }
 }
 
 public class DynamicBuffer<T> : List<T>
