@@ -1,5 +1,4 @@
-// A plain stand-in for Unity's engine (Unity.Burst, Unity.Collections, Unity.Jobs, UnityEngine), with
-// only what the game and its start call.
+// A plain stand-in for Unity's engine: Unity.Burst, Unity.Collections, Unity.Jobs, UnityEngine.
 namespace Unity.Burst
 {
     public class BurstCompileAttribute : Attribute { public bool CompileSynchronously; }

@@ -286,7 +286,7 @@ public abstract class Baker<TAuthoring> where TAuthoring : MonoBehaviour
 
     public Entity GetEntity(TransformUsageFlags flags)
     {
-        manager.AddComponentData(entity, LocalTransform.Identity);
+        manager.AddComponentData(entity, LocalTransform.FromPositionRotationScale(float3.zero, quaternion.identity, 1));
         manager.AddComponentData(entity, new LocalToWorld { Value = float4x4.TRS(float3.zero, quaternion.identity, new float3(1)) });
         return entity;
     }
@@ -294,7 +294,7 @@ public abstract class Baker<TAuthoring> where TAuthoring : MonoBehaviour
     public void AddComponent<T>(Entity entity, T component) => manager.AddComponentData(entity, component);
 }
 
-// Runs an authoring object's own baker against a world, as the host does for a scene's objects.
+// Runs an authoring object's baker, as the host does for a scene.
 public static class Baking
 {
     public static Entity Bake<TAuthoring>(EntityManager manager, TAuthoring authoring) where TAuthoring : MonoBehaviour

@@ -1,5 +1,5 @@
-// A plain stand-in for Unity's engine (Unity.Mathematics and Unity.Transforms), with only the vector,
-// rotation and transform members that the game and its start call, computed for real.
+// A plain stand-in for Unity's engine (Unity.Mathematics, Unity.Transforms): only the members the game
+// and its start call, computed for real.
 using Unity.Entities;
 using Unity.Mathematics;
 
@@ -76,8 +76,6 @@ namespace Unity.Transforms
         public float3 Position;
         public float Scale;
         public quaternion Rotation;
-
-        public static readonly LocalTransform Identity = FromPositionRotationScale(float3.zero, quaternion.identity, 1);
 
         public static LocalTransform FromPositionRotationScale(float3 position, quaternion rotation, float scale) =>
             new() { Position = position, Rotation = rotation, Scale = scale };
