@@ -18,16 +18,18 @@ public partial struct SpawnerSystem : ISystem
         double time = SystemAPI.Time.ElapsedTime;
 
         var isDestroyed = state.GetComponentLookup<IsDestroy>();
+        // One command buffer for all spawners, played back after the query loop.
+        EntityCommandBuffer ecb = new(Allocator.TempJob);
         // At most one instance per spawner per frame, even if several intervals have passed.
-        foreach ((var spawner, var instances) in SystemAPI.Query<RefRW<Spawner>, DynamicBuffer<SpawnInstance>>())
+        foreach ((var spawner, var instances, var entity) in SystemAPI.Query<RefRW<Spawner>, DynamicBuffer<SpawnInstance>>().WithEntityAccess())
         {
             if (time > spawner.ValueRO.nextSpawnTime)
             {
-                var instance = state.EntityManager.Instantiate(spawner.ValueRO.prefab);
+                var instance = ecb.Instantiate(spawner.ValueRO.prefab);
                 // The new instance copies the prefab's LocalToWorld, not the spawner's.
                 LocalToWorld spawnerLTW = state.EntityManager.GetComponentData<LocalToWorld>(spawner.ValueRO.prefab);
-                state.EntityManager.SetComponentData(instance, spawnerLTW);
-                instances.Add(new SpawnInstance
+                ecb.SetComponent(instance, spawnerLTW);
+                ecb.AppendToBuffer(entity, new SpawnInstance
                 {
                     pos = spawner.ValueRO.spawnPoint,
                     instance = instance,
@@ -40,8 +42,6 @@ public partial struct SpawnerSystem : ISystem
                 spawner.ValueRW.nextSpawnTime = (float)(time + spawner.ValueRO.spawnTime);
             }
 
-            // A new command buffer per spawner, played back before the next spawner runs.
-            EntityCommandBuffer ecb = new(Allocator.TempJob);
             for (int i = 0; i < instances.Length; i++)
             {
                 Entity instance = instances[i].instance;
@@ -69,8 +69,8 @@ public partial struct SpawnerSystem : ISystem
                 }
 
             }
-            ecb.Playback(state.EntityManager);
-            ecb.Dispose();
         }
+        ecb.Playback(state.EntityManager);
+        ecb.Dispose();
     }
 }

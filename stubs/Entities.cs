@@ -225,6 +225,8 @@ public static class SystemAPI
     public static SystemQuery<(T1, T2)> Query<T1, T2>() => new(e => (Element<T1>(e), Element<T2>(e)), typeof(T1), typeof(T2));
     public static SystemQuery<(T1, T2, T3)> Query<T1, T2, T3>() =>
         new(e => (Element<T1>(e), Element<T2>(e), Element<T3>(e)), typeof(T1), typeof(T2), typeof(T3));
+    public static SystemQuery<(T1, T2, Entity)> WithEntityAccess<T1, T2>(this SystemQuery<(T1, T2)> query) =>
+        new(e => (Element<T1>(e), Element<T2>(e), e), typeof(T1), typeof(T2));
     public static SystemQuery<Entity> QueryBuilder() => new(e => e);
     public static Entity GetSingletonEntity<T>() => QueryBuilder().WithAll<T>().GetSingletonEntity();
     public static T GetSingleton<T>() => state.EntityManager.GetComponentData<T>(GetSingletonEntity<T>());
@@ -273,6 +275,15 @@ public class EntityCommandBuffer
     public void SetComponent<T>(Entity entity, T component) => commands.Add(manager => manager.SetComponentData(Real(entity), component));
     public void AddComponent<T>(Entity entity, T component = default) => commands.Add(manager => manager.AddComponentData(Real(entity), component));
     public void DestroyEntity(Entity entity) => commands.Add(manager => manager.DestroyEntity(Real(entity)));
+
+    // Deferred entities in the element become the ones made at playback.
+    public void AppendToBuffer<T>(Entity entity, T element) => commands.Add(manager =>
+    {
+        object boxed = element;
+        foreach (var field in typeof(T).GetFields().Where(f => f.FieldType == typeof(Entity)))
+            field.SetValue(boxed, Real((Entity)field.GetValue(boxed)));
+        manager.GetComponentData<DynamicBuffer<T>>(Real(entity)).Add((T)boxed);
+    });
     public void Playback(EntityManager manager) => commands.ForEach(command => command(manager));
     public void Dispose() { }
 }

@@ -71,9 +71,10 @@ public class GameTests
         var instances = em.AddBuffer<SpawnInstance>(spawner);
         world.Update(0.5f);
         var first = Assert.Single(instances).instance;
+        Assert.Equal(1.5f, em.GetComponentData<Spawner>(spawner).nextSpawnTime);
+        world.Update(0.1f);
         Near(2, 3, em.GetComponentData<LocalToWorld>(first).Position);
         Assert.Equal(10, em.GetComponentData<LifeTime>(first).Value);
-        Assert.Equal(1.5f, em.GetComponentData<Spawner>(spawner).nextSpawnTime);
 
         em.SetComponentEnabled<IsDestroy>(first, true);
         world.Update(1.1f);
