@@ -1,6 +1,6 @@
 using Unity.Entities;
 
-public struct ProjectileSize : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct ProjectileSize : IComponentData
 {
     public float Size;
 }
@@ -14,6 +14,6 @@ public enum CollisionLayer
     Enemy = 64
 }
 
-public struct IsDestroying : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct IsDestroying : IComponentData
 {
 }

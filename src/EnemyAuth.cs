@@ -23,6 +23,6 @@ public class EnemyAuth : MonoBehaviour
 }
 
 [BurstCompile]
-public struct EnemyTag : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct EnemyTag : IComponentData
 {
 }

@@ -5,18 +5,18 @@ using Unity.Entities;
 /// Remaining lifetime, written from the spawner's buffered life value each frame.
 /// </summary>
 [BurstCompile]
-public struct LifeTime : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct LifeTime : IComponentData
 {
     public float Value;
 }
 
 [BurstCompile]
-public struct ProjectilelifeTime : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct ProjectilelifeTime : IComponentData
 {
     public float Value;
 }
 
 [BurstCompile]
-public struct IsDestroy : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter, global::Unity.Entities.IEnableableComponent
+public struct IsDestroy : IComponentData, IEnableableComponent
 {
 }

@@ -6,7 +6,7 @@ using Unity.Mathematics;
 /// Player movement speed, scaled by frame delta time when moving.
 /// </summary>
 [BurstCompile]
-public struct PlayerMoveSpeed : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct PlayerMoveSpeed : IComponentData
 {
     public float Value;
 }
@@ -15,17 +15,17 @@ public struct PlayerMoveSpeed : global::Unity.Entities.IComponentData, global::U
 /// Movement input read by the movement job.
 /// </summary>
 [BurstCompile]
-public struct PlayerMoveInput : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct PlayerMoveInput : IComponentData
 {
     public float2 Value;
 }
 
 [BurstCompile]
-public struct PlayerTag : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct PlayerTag : IComponentData
 {
 }
 
 [BurstCompile]
-public struct FireProjectileTag : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct FireProjectileTag : IComponentData
 {
 }

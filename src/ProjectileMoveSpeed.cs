@@ -2,7 +2,7 @@ using Unity.Burst;
 using Unity.Entities;
 
 [BurstCompile]
-public struct ProjectileMoveSpeed : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct ProjectileMoveSpeed : IComponentData
 {
     /// <summary>
     /// Projectile travel speed.

@@ -6,12 +6,12 @@ using Unity.Mathematics;
 /// Entity to instantiate when firing a projectile.
 /// </summary>
 [BurstCompile]
-public struct ProjectilePrefab : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct ProjectilePrefab : IComponentData
 {
     public Entity Value;
 }
 
 [BurstCompile]
-public struct ProjectileTag : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct ProjectileTag : IComponentData
 {
 }

@@ -7,11 +7,11 @@ using Unity.Mathematics;
 /// nextSpawnTime moves spawnTime seconds ahead.
 /// </summary>
 [BurstCompile]
-public struct Spawner : global::Unity.Entities.IComponentData, global::Unity.Entities.IQueryTypeParameter
+public struct Spawner : IComponentData
 {
-    public global::Unity.Entities.Entity prefab;
+    public Entity prefab;
 
-    public global::Unity.Mathematics.float2 spawnPoint;
+    public float2 spawnPoint;
 
     public float nextSpawnTime;
 
@@ -19,13 +19,13 @@ public struct Spawner : global::Unity.Entities.IComponentData, global::Unity.Ent
 }
 
 [BurstCompile]
-public struct SpawnInstance : global::Unity.Entities.IBufferElementData
+public struct SpawnInstance : IBufferElementData
 {
-    public global::Unity.Mathematics.float2 pos;
+    public float2 pos;
 
-    public global::Unity.Entities.Entity instance;
+    public Entity instance;
 
-    public global::Unity.Mathematics.float2 dir;
+    public float2 dir;
 
     public float life;
 

@@ -12,7 +12,6 @@ using UnityEngine;
 namespace Unity.Entities;
 
 public interface IComponentData { }
-public interface IQueryTypeParameter { }
 public interface IBufferElementData { }
 public interface IEnableableComponent { }
 public interface IJobEntity { }
