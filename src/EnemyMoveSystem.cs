@@ -33,7 +33,7 @@ public partial struct EnemyMoveSystem : ISystem
             // Step speed is one unit per second; normalizesafe gives zero once an enemy sits on
             // the player.
             transform.ValueRW.Position +=
-                (math.normalizesafe(direction)) * SystemAPI.Time.DeltaTime;
+                math.normalizesafe(direction) * SystemAPI.Time.DeltaTime;
         }
     }
 }

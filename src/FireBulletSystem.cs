@@ -4,7 +4,7 @@ using Unity.Jobs;
 using Unity.Transforms;
 
 [UpdateInGroup(typeof(SimulationSystemGroup))]
-[UpdateBefore(typeof(Unity.Transforms.TransformSystemGroup))]
+[UpdateBefore(typeof(TransformSystemGroup))]
 [UpdateBefore(typeof(BulletCollisionSystem))]
 [BurstCompile]
 public partial struct FireBulletSystem : ISystem
@@ -14,7 +14,7 @@ public partial struct FireBulletSystem : ISystem
     {
         EntityCommandBuffer ecb = new EntityCommandBuffer(Unity.Collections.Allocator.Temp);
         // Spawns one projectile per FireProjectileTag shooter on every update, with no cooldown.
-        foreach (var (projectilePrefab,transform,projectilelifeTime) in SystemAPI.Query<ProjectilePrefab,Unity.Transforms.LocalTransform,ProjectilelifeTime>().WithAll<FireProjectileTag>())
+        foreach (var (projectilePrefab,transform,projectilelifeTime) in SystemAPI.Query<ProjectilePrefab,LocalTransform,ProjectilelifeTime>().WithAll<FireProjectileTag>())
         {
             var bullet = ecb.Instantiate(projectilePrefab.Value);
             // Projectiles start at the shooter's pose, scaled to 0.2.

@@ -18,14 +18,13 @@ public partial struct LifeTimeManageSystem : ISystem
     [BurstCompile]
     public void OnUpdate(ref SystemState state)
     {
-        float delta = SystemAPI.Time.DeltaTime;
-        var job1 = new LifeJob()
+        var job = new LifeJob()
         {
-            delta = delta,
-            eCB = new Unity.Entities.EntityCommandBuffer.ParallelWriter(),
-            playerEntity = Unity.Entities.SystemAPI.GetSingletonEntity<PlayerTag>()
+            delta = SystemAPI.Time.DeltaTime,
+            eCB = new EntityCommandBuffer.ParallelWriter(),
+            playerEntity = SystemAPI.GetSingletonEntity<PlayerTag>()
         };
-        state.Dependency = job1.Schedule(state.Dependency);
+        state.Dependency = job.Schedule(state.Dependency);
         // Completes immediately so later systems in the frame see the job's results.
         state.Dependency.Complete();
     }
