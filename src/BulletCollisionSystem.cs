@@ -18,15 +18,15 @@ public partial struct BulletCollisionSystem : ISystem
     public void OnUpdate(ref SystemState state)
     {
         var em = state.EntityManager;
-        var chunk = em.GetAllEntities(Allocator.Temp);
-        var query = SystemAPI.GetSingleton<PhysicsWorldSingleton>();
+        var entities = em.GetAllEntities(Allocator.Temp);
+        var physicsWorld = SystemAPI.GetSingleton<PhysicsWorldSingleton>();
 
-        foreach (var projectile_entity in chunk)
+        foreach (var projectile_entity in entities)
         {
             if (em.HasComponent<ProjectileTag>(projectile_entity))
             {
                 var transform = em.GetComponentData<LocalTransform>(projectile_entity);
-                var weapon_args = em.GetComponentData<ProjectileSize>(projectile_entity);
+                var projectileSize = em.GetComponentData<ProjectileSize>(projectile_entity);
                 var speed = em.GetComponentData<ProjectileMoveSpeed>(projectile_entity);
 
                 // The moved position is only used for the sweep; it is never written back to the
@@ -37,7 +37,7 @@ public partial struct BulletCollisionSystem : ISystem
 
                 // With a zero direction and distance 1 the sweep stays in place, testing an
                 // overlap at the radius of half the projectile size.
-                query.SphereCastAll(transform.Position, weapon_args.Size / 2, float3.zero, // forward는 float3.zero
+                physicsWorld.SphereCastAll(transform.Position, projectileSize.Size / 2, float3.zero, // forward는 float3.zero
                     1,
                     ref Hits, new CollisionFilter
                     {

@@ -27,8 +27,8 @@ public partial struct SpawnerSystem : ISystem
             {
                 var instance = ecb.Instantiate(spawner.ValueRO.prefab);
                 // The new instance copies the prefab's LocalToWorld, not the spawner's.
-                LocalToWorld spawnerLTW = state.EntityManager.GetComponentData<LocalToWorld>(spawner.ValueRO.prefab);
-                ecb.SetComponent(instance, spawnerLTW);
+                LocalToWorld prefabLTW = state.EntityManager.GetComponentData<LocalToWorld>(spawner.ValueRO.prefab);
+                ecb.SetComponent(instance, prefabLTW);
                 ecb.AppendToBuffer(entity, new SpawnInstance
                 {
                     pos = spawner.ValueRO.spawnPoint,
