@@ -41,9 +41,8 @@ public partial struct BulletCollisionSystem : ISystem
                     1,
                     ref Hits, new CollisionFilter
                     {
-                        // 레이어 계산을 위해 1 비트씩 밀기
-                        BelongsTo = 1u << 0,
-                        CollidesWith = 1u << 6
+                        BelongsTo = (uint)CollisionLayer.Default,
+                        CollidesWith = (uint)CollisionLayer.Enemy
                     });
 
                 // A fresh buffer per projectile is played back right away, so each hit enemy gets
